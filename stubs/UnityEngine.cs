@@ -30,7 +30,7 @@ namespace UnityEngine
 			GameObject.all.Remove(target);
 		}
 
-		public static Object FindObjectOfType(Type type) => GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
+		public static Object FindObjectOfType(Type type) => GameObject.Live.SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
 	}
 
 	public class Component : Object
@@ -85,7 +85,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-		static IEnumerable<GameObject> Live => all.Where(g => g.activeInHierarchy);
+		internal static IEnumerable<GameObject> Live => all.Where(g => g.activeInHierarchy);
 		public static GameObject Find(string name) => Live.FirstOrDefault(g => g.name == name);
 		public static GameObject FindGameObjectWithTag(string tag) => Live.FirstOrDefault(g => g.tag == tag);
 		public static GameObject[] FindGameObjectsWithTag(string tag) => Live.Where(g => g.tag == tag).ToArray();
@@ -148,7 +148,7 @@ namespace UnityEngine
 		{
 			Time.deltaTime = seconds * Time.timeScale;
 			Time.time += Time.deltaTime;
-			var live = GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+			var live = GameObject.Live.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
 			foreach (var m in live.Where(m => !m.awoken))
 			{
 				m.awoken = true;

@@ -125,19 +125,12 @@ public class UIManager : MonoBehaviour
   {
     AudioManager.Instance.ButtonClickSound();
 
-    // Show Video for gift
-    if (Advertisement.IsReady ("rewardedVideo"))
-    {
-      Advertisement.Show ();
-    
-      var options = new ShowOptions ();
-      Advertisement.Show ("rewardedVideo", options);
-    }
-    
     PlayerPrefs.SetInt ("_Cash", PlayerPrefs.GetInt ("_Cash", 0));
     PlayerPrefs.Save ();
     
     SetCashLabels ();
+
+    // Show Video for gift
     AdsManager.Instance.ShowRewardedVideoAds ();
  }
 

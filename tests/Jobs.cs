@@ -161,8 +161,8 @@ public class Jobs
 	{
 		Play("UIManager.OnPlayClick", "UIManager.OnCarSelection 2");
 		Assert.Contains("AdvertCashText: 300", Play("UIManager.OnAdvertMoreClick", "UIManager.OnGiftClick"));
-		Assert.Equal(2, Printed("Ad video shown"));
-		Assert.Equal(2, Printed("Ad rewardedVideo shown"));
+		Assert.Equal(1, Printed("Ad video shown"));
+		Assert.Equal(1, Printed("Ad rewardedVideo shown"));
 		Assert.DoesNotContain("AdvertMenu", Play("UIManager.AdvertCloseButton"));
 	}
 

@@ -339,22 +339,22 @@ public class UIManager : MonoBehaviour
 
   public void SetEnvironmentPrices()
   {
-    GameObject[] Menu_Cars = GameObject.FindGameObjectsWithTag ("EnvUI");
+    GameObject[] Menu_Environments = GameObject.FindGameObjectsWithTag ("EnvUI");
     
-    foreach (GameObject Car in Menu_Cars)
+    foreach (GameObject Environment in Menu_Environments)
     {
-      int Index = int.Parse (Car.name.Substring (4, 1)) - 1;
+      int Index = int.Parse (Environment.name.Substring (4, 1)) - 1;
 
       Debug.Log("Index : " + Index);
       
       if (PlayerPrefs.GetInt ("Environment:" + Index, 0) == 1)
       {
-        Car.transform.FindChild ("Image").gameObject.SetActive (false);
+        Environment.transform.FindChild ("Image").gameObject.SetActive (false);
       }
       else
       {
-        Car.transform.FindChild ("Image").gameObject.SetActive (true);
-        Car.transform.FindChild ("Image").GetComponentInChildren<Text> ().text = "" + EnvironmentPrices [Index];
+        Environment.transform.FindChild ("Image").gameObject.SetActive (true);
+        Environment.transform.FindChild ("Image").GetComponentInChildren<Text> ().text = "" + EnvironmentPrices [Index];
       }
     }
     SetCashLabels ();

@@ -105,12 +105,11 @@ public class InputController : MonoBehaviour
 	{
 		timerLabel.text = string.Empty;
 		yield return new WaitForSeconds(2f);
-		// This local hides the time field.
-		int time = 3;
+		int count = 3;
 		// Four one-second steps show 3, 2, 1, then GO.
 		for (int i = 0; i < 4; i++)
 		{
-			if (time == 0)
+			if (count == 0)
 			{
 				AudioManager.Instance.PlayRacePointEndSound();
 				timerLabel.text = "GO!";
@@ -120,10 +119,10 @@ public class InputController : MonoBehaviour
 			else
 			{
 				AudioManager.Instance.PlayRacePointSound();
-				timerLabel.text = string.Empty + time;
+				timerLabel.text = string.Empty + count;
 			}
 			yield return new WaitForSeconds(1f);
-			time--;
+			count--;
 		}
 		timerLabel.text = string.Empty;
 	}
